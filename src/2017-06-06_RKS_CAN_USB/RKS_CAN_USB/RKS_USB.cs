@@ -11,7 +11,7 @@ namespace _2017_06_06_RKS_CAN_USB
         ***************************************************************/
 
         /* RKS-USB Frame Type */
-        private enum FRAME_TYPE
+        public enum FRAME_TYPE
         {
             NORMAL    = 1,
             RTR       = 2,
