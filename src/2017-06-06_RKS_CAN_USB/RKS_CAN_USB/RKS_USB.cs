@@ -1,4 +1,3 @@
-using System;
 using System.Runtime.InteropServices;
 
 namespace _2017_06_06_RKS_CAN_USB
@@ -67,7 +66,7 @@ namespace _2017_06_06_RKS_CAN_USB
         public static extern bool RKSCANClose();
 
         [DllImport("RKS-USB.dll", EntryPoint = "RKSCANOpen")]
-        public static extern bool RKSCANOpen(UInt32 dwBitrate);
+        public static extern bool RKSCANOpen(uint dwBitrate);
 
         [DllImport("RKS-USB.dll", EntryPoint = "RKSCANRx")]
         public unsafe static extern bool RKSCANRx(can_msg_t *pMsg);
